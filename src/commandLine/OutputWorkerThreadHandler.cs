@@ -31,9 +31,9 @@ namespace bridaTo
 			StreamReader streamout = proc.StandardOutput;
 			char []Buffer = new char[1];
 			bool bGotOutput;
+			m_strOutPut = "";
 			while(!proc.HasExited)
 			{
-				m_strOutPut = "";
 				bGotOutput = false;
 				while(streamout.Peek() != -1)
 				{

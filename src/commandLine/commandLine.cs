@@ -118,6 +118,7 @@ namespace bridaTo
 			bool bSuccess = true;
 			if(strCommand.ToUpper() == "EXIT")
 			{
+				m_Input.WriteLine(strCommand);
 				return bSuccess;
 			}
 
