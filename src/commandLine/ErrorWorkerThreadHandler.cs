@@ -5,7 +5,6 @@
 ///available. 
 ///</summary>
 using System.IO; //For System.IO
-using System.Threading; //For Thread
 using System.Diagnostics; //For Process
 
 namespace bridaTo
@@ -26,7 +25,6 @@ namespace bridaTo
 		 */
 		public void HandleThread()
 		{
-			Thread thisThread = Thread.CurrentThread;
 			Process proc = m_commandProc.GetCurrProcess();
 			StreamReader streamerr = proc.StandardError;
 
