@@ -12,11 +12,11 @@ namespace bridaTo
 	internal class OutputWorkerThreadHandler
 	{
 		public commandLine m_commandProc;	
-		private string m_strOutPut;
+		private string m_strOutput;
 
 		public string GetOutput()
 		{
-			return m_strOutPut;
+			return m_strOutput;
 		}
 
 		/* The following method is run in a seperate thread (the worker thread)
@@ -29,7 +29,7 @@ namespace bridaTo
 			StreamReader streamout = proc.StandardOutput;
 			char []Buffer = new char[1];
 			bool bGotOutput;
-			m_strOutPut = "";
+			m_strOutput = "";
 			while(!proc.HasExited)
 			{
 				bGotOutput = false;
@@ -37,13 +37,13 @@ namespace bridaTo
 				{
 					bGotOutput = true;
 					streamout.Read(Buffer,0,1);
-					m_strOutPut += Buffer[0];
+					m_strOutput += Buffer[0];
 				}
 
 				if(bGotOutput)
 				{
 					streamout.DiscardBufferedData();
-					int pos = m_strOutPut.IndexOf("REM DONE_A131X");
+					int pos = m_strOutput.IndexOf("REM DONE_A131X");
 					if(pos != -1)
 					{
 						return;
