@@ -3,7 +3,6 @@
 ///They need stubs/cmd.exe (or the real cmd.exe) on PATH.
 ///</summary>
 using System.IO;
-using bridaTo;
 using Xunit;
 
 namespace bridaTo.Tests
